@@ -6,9 +6,9 @@ namespace Bars.Message.Service.Contracts.Enums
     public enum SendStatusType
     {
         Success,
-        ServiceError,
-        WrongNumber,
-        WrongData,
+        Failed,
+        FormatPhoneError,
+        NullArgumentsError,
         OtherError
     }
 }
