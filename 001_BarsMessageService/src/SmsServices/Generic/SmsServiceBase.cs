@@ -42,7 +42,7 @@ namespace Bars.Message.Service.SmsServices.Generic
         private SmsList GetSmsList(string phone)
         {
             var smsList = _smsLists.GetOrAdd(
-                MessageServiceHelper.NormalizePhone(phone ?? string.Empty),
+                MessageServiceHelper.NormalizePhone(phone),
                 _ => new SmsList(_settings.SmsTimeoutInSeconds));
             lock (smsList)
             {
