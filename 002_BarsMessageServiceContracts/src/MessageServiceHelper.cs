@@ -42,8 +42,8 @@ namespace Bars.Message.Service.Contracts
 
         public static bool IsValidEmail(string input)
         {
-            // The pattern is unanchored, so a string merely containing an address also matches.
-            const string pattern = @"\w+([-+.]\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*";
+            // The pattern is anchored, so the whole string must be one address.
+            const string pattern = @"\A\w+([-+.]\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*\z";
             if (Regex.Match(input, pattern).Success)
                 return true;
 

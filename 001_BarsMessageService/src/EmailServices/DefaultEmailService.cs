@@ -38,7 +38,7 @@ namespace Bars.Message.Service.EmailServices
             _logger.Info($"Try to send email to {address}; Subject: {subject}");
             try
             {
-                var message = new MailMessage(_defaultSender, address, subject, body) { IsBodyHtml = isBodyHtml };
+                using var message = new MailMessage(_defaultSender, address, subject, body) { IsBodyHtml = isBodyHtml };
                 _client.Send(message);
                 _logger.Info($"Success send email to {address}");
 
@@ -62,7 +62,7 @@ namespace Bars.Message.Service.EmailServices
             }
             try
             {
-                var message = new MailMessage(_defaultSender, address, subject, body) { IsBodyHtml = isBodyHtml };
+                using var message = new MailMessage(_defaultSender, address, subject, body) { IsBodyHtml = isBodyHtml };
                 await _client.SendMailAsync(message, ct);
                 _logger.Info($"Success async send email to {address}");
 

@@ -60,7 +60,7 @@ namespace Bars.Message.Service.SmsServices.SmsAero
                 return SendStatusType.Success;
             }
 
-            _logger.Error($"Failed send SMS to: {phone}. Data: {data}. Error: {result.Exception}");
+            _logger.Error($"Failed send SMS to: {phone}. Data: {data}. Error: {result?.Exception}");
             return SendStatusType.Failed;
         }
 
