@@ -20,7 +20,7 @@ namespace Bars.Message.Service.Controllers
         }
 
         [HttpPost("Send")]
-        public async Task<IActionResult> SendSmsOrFlashCall([FromBody] SendEmailRequestDTO data)
+        public async Task<IActionResult> SendEmail([FromBody] SendEmailRequestDTO data)
         {
             if (!MessageServiceHelper.IsValidEmail(data.Address))
             {
