@@ -15,11 +15,11 @@ namespace Bars.Message.Service.Contracts
             string phone = new string(input.Where(char.IsDigit).ToArray());
             if (phone.Length == 10)
             {
-                phone = 7.ToString() + phone;
+                phone = "7" + phone;
             }
             else if (phone.Length == 11 && phone[0] == '8')
             {
-                phone = 7.ToString() + phone.Substring(1);
+                phone = "7" + phone.Substring(1);
             }
             return '+' + phone;
         }
