@@ -19,7 +19,7 @@ namespace Bars.Message.Service.Settings
         /// </summary>
         public int MaxFlashCallAttempts { get; set; }
         /// <summary>
-        /// Максимальное количество выкачек попыток отправить смс или флэш-колл
+        /// Максимальное количество попыток отправить смс или флэш-колл
         /// до бана
         /// </summary>
         public int SmsAndFlashCallAttemptsBeforeBan { get; set; }
